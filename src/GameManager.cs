@@ -103,7 +103,7 @@ public class GameManager : MonoBehaviour
         levelChoosePanel.SetActive(false);
         gamePanel.SetActive(false);
         InitUmeng();
-        Welcome();
+        StartCoroutine(WelcomeOnTime());
     }
 
     IEnumerator WelcomeOnTime()

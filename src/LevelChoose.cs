@@ -270,9 +270,7 @@ public class LevelChoose : MonoBehaviour
     //关卡选择界面返回按钮的处理事件
     public void OnReturnClick()
     {
-        // This runs before the mode's return handler, while currentLevel still holds the level
-        // being left.
-        Common.EndUmeng(gameManager.mode.currentLevel);
+        Common.EndUmeng(gameManager.modeIndex);
         (this.gameManager.mode as IEventHandler).OnReturnInLevelChoosePanelClick();
     }
 
