@@ -35,7 +35,7 @@ public class JobTests
     {
         using Session s = new Session();
         PlayerPrefs.SetInt("Level0", 2);
-        s.Run("wait 6", "click 初 中 模 式", "click 初 中 模 式", "wait 5");
+        s.Run("wait 3", "click 初 中 模 式", "wait 3", "click 初 中 模 式", "click 初 中 模 式", "wait 5");
         Assert.Single(s.Log.Split('\n'), line => line.Contains("GA.StartLevel(mode0)"));
         Assert.Equal(new Vector3(360, 0, 0).x, s.gameManager.mode0Button.transform.localEulerAngles.x);
         Assert.Equal("初 中 模 式", s.Mode.gameManager.levelChoosePanel.GetComponent<LevelChoose>().headerText.GetComponent<Text>().text);
