@@ -21,6 +21,8 @@ public static class Player
         {
             Scene.BuildGame();
         }
+        // The first frame starts the scene.
+        Engine.Step();
 
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
