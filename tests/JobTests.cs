@@ -37,8 +37,8 @@ public class JobTests
         PlayerPrefs.SetInt("Level0", 2);
         s.Run("wait 3", "click 初 中 模 式", "wait 3", "click 初 中 模 式", "click 初 中 模 式", "wait 5");
         Assert.Single(s.Log.Split('\n'), line => line.Contains("GA.StartLevel(mode0)"));
-        Assert.Equal(new Vector3(360, 0, 0).x, s.gameManager.mode0Button.transform.localEulerAngles.x);
-        Assert.Equal("初 中 模 式", s.Mode.gameManager.levelChoosePanel.GetComponent<LevelChoose>().headerText.GetComponent<Text>().text);
+        Assert.Equal(360, s.gameManager.mode0Button.transform.localEulerAngles.x, 3);
+        Assert.Equal("初 中 模 式", s.gameManager.levelChoosePanel.GetComponent<LevelChoose>().headerText.GetComponent<Text>().text);
         Assert.Equal(new[] { "1", "2", "" }, s.Mode.levelButtons.Select(Session.TextOf));
         Assert.Equal("bg_levelpassedbutton", s.Mode.levelButtons[0].GetComponent<Image>().sprite.name);
         Assert.Equal("bg_levelongoingbutton", s.Mode.animationLevelButton.GetComponent<Image>().sprite.name);
