@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -124,12 +125,7 @@ public static class Scene
 
     static GameObject MakeText(string name, GameObject parent, float x, float y, float width, float height, params Type[] components)
     {
-        GameObject go = Make(name, parent, x, y, width, height, typeof(Text));
-        foreach (Type component in components)
-        {
-            go.AddComponent(component);
-        }
-        return go;
+        return Make(name, parent, x, y, width, height, components.Prepend(typeof(Text)).ToArray());
     }
 
     // Each button has an Image and a child Text.
