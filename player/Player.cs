@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -55,10 +56,10 @@ public static class Player
                 Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
             case "click":
-                Click(rest);
+                Click(words.Skip(1).ToArray());
                 break;
             case "drag":
-                GameObject dragged = Find(string.Join(" ", words, 1, words.Length - 3));
+                GameObject dragged = Find(words.Skip(1).Take(words.Length - 3).ToArray());
                 Engine.Drag(dragged, new Vector2(float.Parse(words[words.Length - 2], CultureInfo.InvariantCulture), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture)));
                 break;
             case "key":
@@ -85,12 +86,44 @@ public static class Player
     }
 
     /// <summary>
-    /// The first active object, in hierarchy order, whose name, or the text on it or on its
-    /// child, is the given one.
+    /// The first active object, searched from the last in hierarchy order (drawn on top), whose
+    /// name, or the text on it or on its child, is the given one.
     /// </summary>
     public static GameObject Find(string name)
     {
-        return Engine.roots.Select(root => Find(root.transform, name)).FirstOrDefault(go => go != null);
+        return Engine.roots.AsEnumerable().Reverse().Select(root => Find(root.transform, name)).FirstOrDefault(go => go != null);
+    }
+
+    /// <summary>
+    /// The object named by NAME, or by two numbers X Y: the object at that screen point.
+    /// </summary>
+    static GameObject Find(string[] words)
+    {
+        if (words.Length == 2 && float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+        {
+            return Engine.roots.Select(root => At(root.transform, new Vector2(x, y))).LastOrDefault(go => go != null);
+        }
+        return Find(string.Join(" ", words));
+    }
+
+    // As a touch finds it: of the active objects that take pointer events, the last in hierarchy
+    // order (drawn on top) whose rect, centred on its position, holds the point.
+    static GameObject At(Transform transform, Vector2 point)
+    {
+        GameObject go = transform.gameObject;
+        if (!go.activeSelf)
+        {
+            return null;
+        }
+        Vector2 size = go.GetComponent<RectTransform>().sizeDelta;
+        Vector3 offset = transform.position - (Vector3)point;
+        bool hit = (go.GetComponent<Button>() != null || go.GetComponent<EventTrigger>() != null) && Mathf.Abs(offset.x) <= size.x / 2 && Mathf.Abs(offset.y) <= size.y / 2;
+        GameObject found = hit ? go : null;
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            found = At(transform.GetChild(i), point) ?? found;
+        }
+        return found;
     }
 
     static GameObject Find(Transform transform, string name)
@@ -105,7 +138,7 @@ public static class Player
         {
             named = TextOf(transform.GetChild(i).gameObject) == name;
         }
-        for (int i = 0; i < transform.childCount && !named; i++)
+        for (int i = transform.childCount - 1; i >= 0 && !named; i--)
         {
             go = Find(transform.GetChild(i), name);
             if (go != null)
@@ -122,9 +155,10 @@ public static class Player
         return text == null ? null : text.text;
     }
 
-    static void Click(string name)
+    static void Click(string[] words)
     {
-        GameObject go = Find(name);
+        string name = string.Join(" ", words);
+        GameObject go = Find(words);
         if (go != null)
         {
             Engine.Click(go);

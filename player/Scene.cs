@@ -38,8 +38,18 @@ public static class Scene
         gameManager.mode2Button = MakeButton("mode2Button", gameManager.welcomePanel, 0, -400, 600, 150, string.Empty, gameManager.OnMode2ButtonClick);
         gameManager.mode3Button = MakeButton("mode3Button", gameManager.welcomePanel, 0, -600, 600, 150, string.Empty, gameManager.OnMode3ButtonClick);
 
-        // The game panel stands before the level-choose panel, which stays open under it during a
-        // level, so that its buttons are found first.
+        gameManager.levelChoosePanel = Make("levelChoosePanel", canvas, 0, 0, Screen.width, Screen.height, typeof(Image), typeof(LevelChoose));
+        LevelChoose levelChoose = gameManager.levelChoosePanel.GetComponent<LevelChoose>();
+        levelChoose.headerText = MakeText("headerText", gameManager.levelChoosePanel, 0, 820, 800, 120);
+        levelChoose.returnButton = MakeButton("returnButton", gameManager.levelChoosePanel, -440, 820, 150, 120, string.Empty, levelChoose.OnReturnClick);
+        gameManager.levelChooseScrollView = MakeScrollView("levelChooseScrollView", gameManager.levelChoosePanel, 0, 0, 1000, 1500);
+        levelChoose.levelChooseImage = Make("levelChooseImage", gameManager.levelChooseScrollView, 0, 0, 1000, 1500, typeof(Image));
+        levelChoose.messageText = MakeText("messageText", gameManager.levelChoosePanel, 0, -850, 1000, 100);
+        levelChoose.tipPanel = MakeDialog("tipPanel", gameManager.levelChoosePanel, typeof(LevelChooseTip));
+        MakeButton("confirmButton", levelChoose.tipPanel, 0, -120, 300, 120, string.Empty, levelChoose.tipPanel.GetComponent<LevelChooseTip>().OnConfirmClick);
+
+        // The game panel stands after the level-choose panel, which stays open under it during a
+        // level, so that it is drawn on top.
         gameManager.gamePanel = Make("gamePanel", canvas, 0, 0, Screen.width, Screen.height, typeof(Image), typeof(Game));
         Game game = gameManager.gamePanel.GetComponent<Game>();
         game.returnButton = MakeButton("returnButton", gameManager.gamePanel, -470, 860, 120, 100, string.Empty, game.OnReturnClick);
@@ -70,16 +80,6 @@ public static class Scene
         Tip tip = game.tipPanel.GetComponent<Tip>();
         tip.confirmButton = MakeButton("confirmButton", game.tipPanel, -180, -120, 300, 120, string.Empty, tip.OnConfirmClick);
         tip.cancelButton = MakeButton("cancelButton", game.tipPanel, 180, -120, 300, 120, string.Empty, tip.OnCancelClick);
-
-        gameManager.levelChoosePanel = Make("levelChoosePanel", canvas, 0, 0, Screen.width, Screen.height, typeof(Image), typeof(LevelChoose));
-        LevelChoose levelChoose = gameManager.levelChoosePanel.GetComponent<LevelChoose>();
-        levelChoose.headerText = MakeText("headerText", gameManager.levelChoosePanel, 0, 820, 800, 120);
-        levelChoose.returnButton = MakeButton("returnButton", gameManager.levelChoosePanel, -440, 820, 150, 120, string.Empty, levelChoose.OnReturnClick);
-        gameManager.levelChooseScrollView = MakeScrollView("levelChooseScrollView", gameManager.levelChoosePanel, 0, 0, 1000, 1500);
-        levelChoose.levelChooseImage = Make("levelChooseImage", gameManager.levelChooseScrollView, 0, 0, 1000, 1500, typeof(Image));
-        levelChoose.messageText = MakeText("messageText", gameManager.levelChoosePanel, 0, -850, 1000, 100);
-        levelChoose.tipPanel = MakeDialog("tipPanel", gameManager.levelChoosePanel, typeof(LevelChooseTip));
-        MakeButton("confirmButton", levelChoose.tipPanel, 0, -120, 300, 120, string.Empty, levelChoose.tipPanel.GetComponent<LevelChooseTip>().OnConfirmClick);
 
         gameManager.aboutPanel = Make("aboutPanel", canvas, 0, 0, 1000, 1400, typeof(Image), typeof(About));
         MakeText("aboutText", gameManager.aboutPanel, 0, 100, 900, 1000).GetComponent<Text>().text = "每列选一个片段，拼回完整的单词。";

@@ -52,8 +52,7 @@ public class JobTests
     {
         using Session s = new Session();
         s.Run("wait 6", "click 初 中 模 式", "wait 5");
-        Engine.Click(s.Mode.levelButtons[2]);
-        s.Run("wait 1");
+        s.Run("click 540 1635", "wait 1");
         GameObject tip = s.gameManager.levelChoosePanel.GetComponent<LevelChoose>().tipPanel;
         Assert.True(tip.activeSelf);
         Assert.Equal("关卡未解锁，请完成前面的关卡来解锁。", Session.TextOf(tip));
@@ -62,6 +61,9 @@ public class JobTests
         Assert.False(s.gameManager.gamePanel.activeSelf);
         s.Run("click 1", "wait 6");
         Assert.Equal("初中-1", s.Game.levelText.GetComponent<Text>().text);
+        s.Run("click 70 1820", "wait 3");
+        Assert.False(s.gameManager.gamePanel.activeSelf);
+        Assert.True(s.gameManager.levelChoosePanel.activeSelf);
     }
 
     [Fact]
@@ -101,7 +103,7 @@ public class JobTests
         System.Collections.Generic.List<GameObject> buttons = s.Mode.partWordImages[0].GetComponent<PartWordImage>().buttons;
         GameObject[] before = buttons.ToArray();
         Vector2 slot2 = s.Mode.positions[0][2];
-        Engine.Drag(before[0], slot2);
+        s.Run("drag " + Session.At(before[0].transform.position) + " " + Session.At(slot2));
         s.Run("wait 1.5");
         Assert.Equal(new[] { before[1], before[2], before[0], before[3] }, buttons);
         Assert.Equal(slot2, (Vector2)before[0].transform.position);

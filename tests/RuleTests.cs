@@ -91,9 +91,7 @@ public class RuleTests
         GameObject head = s.Fragments("cat")[0];
         GameObject tail = s.Fragments("book")[1];
         float slotX = s.Mode.positions[1][s.Mode.partWordImages[1].GetComponent<PartWordImage>().buttons.IndexOf(tail)].x;
-        Engine.Click(head);
-        s.Run("wait 0.6");
-        Engine.Click(tail);
+        s.Run("click " + Session.At(head.transform.position), "wait 0.6", "click " + Session.At(tail.transform.position));
         bool shaken = false;
         for (int i = 0; i < 60; i++)
         {
@@ -103,11 +101,12 @@ public class RuleTests
         Assert.True(shaken);
         Assert.Equal(slotX, tail.transform.position.x, 3);
         Assert.Equal("剩余：3", s.Game.remainText.GetComponent<Text>().text);
-        Engine.Click(tail);
-        s.Run("wait 0.6");
+        s.Run("click " + Session.At(tail.transform.position), "wait 0.6");
         Assert.False(tail.GetComponent<PartWordButton>().selected);
         Assert.Equal(string.Empty, s.Mode.partWordImages[1].GetComponent<PartWordImage>().selectedPartWord);
         Assert.True(head.GetComponent<PartWordButton>().selected);
+        s.Run("click " + Session.At(head.transform.position), "wait 0.6");
+        Assert.Equal(string.Empty, s.Game.wordText.GetComponent<Text>().text);
     }
 
     [Fact]
@@ -139,7 +138,7 @@ public class RuleTests
         s.EnterLevel("初 中 模 式", 1);
         s.Form("cat");
         Assert.Equal(1000, s.Mode.score);
-        s.Run("key escape", "wait 3");
+        s.Run("click returnButton", "wait 3");
         Assert.Equal(2, PlayerPrefs.GetInt("Level0"));
         Assert.Equal("desk", PlayerPrefs.GetString("PassedWords0"));
         s.Run("click 2", "wait 6");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -61,6 +62,12 @@ public class Session : IDisposable
     public static string TextOf(GameObject go)
     {
         return go.GetComponentInChildren<Text>().text;
+    }
+
+    // A screen point as the player's commands take it: "X Y".
+    public static string At(Vector2 point)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "{0} {1}", point.x, point.y);
     }
 
     public void EnterLevel(string modeName, int level)
