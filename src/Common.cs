@@ -322,7 +322,7 @@ public class Common : MonoBehaviour
             {
                 break;
             }
-            idleWord = currentSubsetWordsMiddle[UnityEngine.Random.Range(0, currentSubsetWordsMiddle.Count - 1)];
+            idleWord = currentSubsetWordsMiddle[UnityEngine.Random.Range(0, currentSubsetWordsMiddle.Count)];
             idleWord = idleWord.Remove(UnityEngine.Random.Range(0, idleWord.Length), 1);
 
             if (wordsTotal.Contains(idleWord))
@@ -342,22 +342,23 @@ public class Common : MonoBehaviour
     }
 
     /// <summary>
-    /// Draws two distinct cut points and retries until each fragment is at least 2 letters long.
-    /// The middle and last fragments are at most 5 letters and the first is at most 6. Because
-    /// every fragment needs 2 letters, a word shorter than 6 letters makes this loop forever.
+    /// Draws two distinct cut points and retries until each fragment is at least 2 letters long, or
+    /// 1 letter for a word shorter than 6 letters. The middle and last fragments are at most 5
+    /// letters and the first is at most 6.
     /// </summary>
     private static List<int> GetRandomIndicesToSplitWord(int wordLength)
     {
         List<int> indices;
+        int minLength = wordLength < 6 ? 1 : 2;
         while (true)
         {
             indices = Common.GenerateRandomSequence(2, wordLength - 1);
             indices.Sort();
             int index0 = indices[0];
             int index1 = indices[1];
-            if (index0 <= Common.maxWordLengthInButton && index0 + 1 > 1 &&
-                (index1 - index0) <= Common.maxWordLengthInButton && (index1 - index0) > 1 &&
-                ((wordLength - 1 - index1) <= Common.maxWordLengthInButton) && ((wordLength - 1 - index1) > 1))
+            if (index0 <= Common.maxWordLengthInButton && index0 + 1 >= minLength &&
+                (index1 - index0) <= Common.maxWordLengthInButton && (index1 - index0) >= minLength &&
+                ((wordLength - 1 - index1) <= Common.maxWordLengthInButton) && ((wordLength - 1 - index1) >= minLength))
             {
                 break;
             }

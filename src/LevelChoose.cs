@@ -84,9 +84,8 @@ public class LevelChoose : MonoBehaviour
         var levelButtonCount = this.gameManager.maxLevelByDegree;
         var count = 0;
         var row = 0;
-        // Integer division plus one always adds a row, even when the count is an exact multiple of
-        // the row length. That row then gets no buttons but still adds to the content height.
-        for (; row < levelButtonCount / Common.levelButtonCountByRow + 1; row++)
+        // The row count is rounded up, so a last row that is not full still gets its buttons.
+        for (; row < (levelButtonCount + Common.levelButtonCountByRow - 1) / Common.levelButtonCountByRow; row++)
         {
             for (var j = 0; j < Common.levelButtonCountByRow; j++)
             {
@@ -125,8 +124,7 @@ public class LevelChoose : MonoBehaviour
                 this.gameManager.mode.levelButtons.Add(buttonInstance);
             }
         }
-        // row is the loop's final value, the total row count including the extra row, so this sets
-        // the scrollable height.
+        // row is the loop's final value, the total row count, so this sets the scrollable height.
         var maxLevelChooseContentSize = heightButton / 10 + (heightButton + fSpace) * row;
         levelChooseImage.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical,
             maxLevelChooseContentSize);
@@ -227,9 +225,8 @@ public class LevelChoose : MonoBehaviour
         //设置关卡按钮外观
         this.ongoingLevelButton.GetComponent<Image>().sprite =
                 Resources.Load("bg_levelanimationbutton", typeof(Sprite)) as Sprite;
-        // Color takes components from 0 to 1, so these values are clamped and the label renders as
-        // full yellow.
-        this.ongoingLevelButton.GetComponentInChildren<Text>().color = new Color(255f, 198f, 0);
+        // Color takes components from 0 to 1, so the orange-yellow 255, 198, 0 is scaled down.
+        this.ongoingLevelButton.GetComponentInChildren<Text>().color = new Color(1f, 198f / 255f, 0);
 
         int level = this.gameManager.mode.GetSavedLevel();
 

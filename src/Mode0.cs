@@ -318,7 +318,7 @@ public class Mode0 : Mode, IEventHandler
         float position = 0f;
         if (savedLevel >= maxLevel)
         {
-            position = 0.9999f;
+            position = 0f;
         }
         else
         {
@@ -726,8 +726,9 @@ public class Mode0 : Mode, IEventHandler
     }
 
     void ShowPartWord(GameObject go) {
-        // A click that deselected the button does not trigger the correctness check.
-        if (!go.GetComponent<PartWordButton>().selected) {
+        // A click that deselected the button, or one whose typing ends after a word was accepted,
+        // does not trigger the correctness check.
+        if (!go.GetComponent<PartWordButton>().selected || !isButtonClickValid) {
             return;
         }
 
@@ -836,8 +837,8 @@ public class Mode0 : Mode, IEventHandler
     void OnButtonDrag(GameObject go, UnityEngine.EventSystems.PointerEventData eventData)
     {
         print("dragged");
-        // The drag flag is set before the validity check, so a drag that starts while input is
-        // blocked still suppresses the click that follows.
+        // The drag flag is set before the validity check; a release while input is blocked clears
+        // it again, as the button did not move.
         go.GetComponent<PartWordButton>().isInDrag = true;
         if (!isButtonClickValid) {
             return;
@@ -853,6 +854,7 @@ public class Mode0 : Mode, IEventHandler
     {
         print("button up"); 
         if (!isButtonClickValid) {
+            go.GetComponent<PartWordButton>().isInDrag = false;
             return;
         }
 
@@ -1188,6 +1190,7 @@ public class Mode0 : Mode, IEventHandler
     void PlayNewScoreAnimation(List<GameObject> selectedButtons) {
 
         UpdateNewScore(selectedButtons);
+        int wordScore = newScore;
 
         List<GameObject> newSocreTexts = new List<GameObject>();
         Sequence seq = DOTween.Sequence();
@@ -1196,8 +1199,8 @@ public class Mode0 : Mode, IEventHandler
             GameObject selectedButton = selectedButtons[i];
             string selectedPartWord = selectedButton.GetComponent<PartWordButton>().fatherContainer.GetComponent<PartWordImage>().selectedPartWord;
             // Each fragment is worth its length × 10 × (mode index + 1). In this mode, "ab" plus
-            // "cde" gives 20 + 30 = 50. The total is added once, from the field set by
-            // UpdateNewScore.
+            // "cde" gives 20 + 30 = 50. The total is added once, from the word's own copy of the
+            // field set by UpdateNewScore.
             int newScore = selectedPartWord.Length * 10 * (modeIndex + 1);
             GameObject newScoreText = (GameObject)Instantiate(gameManager.newScoreText);
             newSocreTexts.Add(newScoreText);
@@ -1222,8 +1225,8 @@ public class Mode0 : Mode, IEventHandler
         seq.OnComplete(()=>{
             ScoreText scoreTextScript = gameManager.gamePanel.GetComponent<Game>().scoreText.GetComponent<ScoreText>();
             scoreTextScript.lastScore = score;
-            // This adds the field total, not the per-fragment local value that shadows it above.
-            score += newScore;
+            // This adds this word's total, which a later word's UpdateNewScore cannot overwrite.
+            score += wordScore;
             scoreTextScript.score = score;
             scoreTextScript.PlayScoreAnimation();
 
@@ -1429,7 +1432,10 @@ public class Mode0 : Mode, IEventHandler
         // InitTransforms.
         passText.transform.localScale = new Vector2(7, 7);
         passText.GetComponent<RectTransform>().DOScale(positionPassText, 0.5f).OnComplete(()=>{
-            PlayNextButtonAnimation();
+            // The last level has no next one; the return button leaves it.
+            if (currentLevel < maxLevel) {
+                PlayNextButtonAnimation();
+            }
         });
     }
 
@@ -1800,7 +1806,10 @@ public class Mode0 : Mode, IEventHandler
 
     public void OnTipConfirmClick() {
         MarkTipButton();
-        PlayTipCostAnimation();
+        // With no word left, MarkTipButton gives no tip, so no coins are taken.
+        if (GetRemainCount() > 0) {
+            PlayTipCostAnimation();
+        }
     }
 
     void PlayTipCostAnimation()
@@ -1843,6 +1852,7 @@ public class Mode0 : Mode, IEventHandler
         int indexOfSplitedRandomWord = GetIndexOfSplitedRandomWord();
         if (indexOfSplitedRandomWord == -1){
             Debug.Log("There is no availalbe spilted word found when showing tip word.");
+            return;
         }
         List<string> splitedWords = splitedRandomWords[indexOfSplitedRandomWord];
 
@@ -2075,9 +2085,9 @@ public class Mode0 : Mode, IEventHandler
     void SaveLevel() 
     {        
         //Must be called at game panel;
-        if (GetRemainCount() == 0)
+        if (GetRemainCount() == 0 && currentLevel < maxLevel)
         {
-            // When the level is cleared, progress points at the next level.
+            // When the level is cleared, progress points at the next level, if there is one.
             currentLevel++;
         }
         int savedLevel = GetSavedLevel();

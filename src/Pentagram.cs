@@ -56,7 +56,7 @@ public class Pentagram : MonoBehaviour {
       moveDown.SetEase(Ease.InSine);
       scaleSequence.Insert(yUpDuration, moveDown);
 
-      Tweener scaleDown = trans.DOScale(scale, yDownDuration);
+      Tweener scaleDown = trans.DOScale(0, yDownDuration);
       scaleSequence.Insert(yUpDuration, scaleDown);
 
     } else {

@@ -93,6 +93,11 @@ public class JobTests
         s.Run("wait 2");
         Assert.Equal("1050", s.Game.scoreText.GetComponent<Text>().text);
         Assert.Equal(3, s.Mode.partWordImages[0].GetComponent<PartWordImage>().buttons.Count);
+        // The last fragment tapped while the one before it is still typed: the word counts once.
+        System.Collections.Generic.List<GameObject> cat = s.Fragments("cat");
+        s.Run("click " + Session.At(cat[0].transform.position), "wait 0.2", "click " + Session.At(cat[1].transform.position), "wait 5");
+        Assert.Equal("剩余：1", s.Game.remainText.GetComponent<Text>().text);
+        Assert.Equal(1080, s.Mode.score);
     }
 
     [Fact]
@@ -109,6 +114,13 @@ public class JobTests
         Assert.Equal(slot2, (Vector2)before[0].transform.position);
         Assert.Equal(s.Mode.positions[0][0], (Vector2)before[1].transform.position);
         Assert.False(before[0].GetComponent<PartWordButton>().selected);
+        // A drag while a right word blocks input leaves the fragment clickable afterwards.
+        System.Collections.Generic.List<GameObject> cat = s.Fragments("cat");
+        GameObject other = buttons.First(b => b != cat[0]);
+        s.Run("click " + Session.At(cat[0].transform.position), "wait 0.6", "click " + Session.At(cat[1].transform.position), "wait 0.6");
+        s.Run("drag " + Session.At(other.transform.position) + " " + Session.At(slot2), "wait 4");
+        s.Run("click " + Session.At(other.transform.position), "wait 0.6");
+        Assert.True(other.GetComponent<PartWordButton>().selected);
     }
 
     [Fact]
@@ -133,6 +145,22 @@ public class JobTests
         Assert.Equal(2, PlayerPrefs.GetInt("Level0"));
         Assert.Equal("desk", PlayerPrefs.GetString("PassedWords0"));
         Assert.Equal(1160, s.Mode.score);
+        // The last level has no 下一关, and leaving it keeps progress on the last level button.
+        foreach (string word in new[] { "milk", "happy" })
+        {
+            s.Form(word);
+        }
+        s.Run("wait 6", "click 下一关", "wait 4");
+        foreach (string word in new[] { "school", "friend", "teacher", "kitchen" })
+        {
+            s.Form(word);
+        }
+        s.Run("wait 6");
+        Assert.Equal("成功过关", s.Game.passText.GetComponent<Text>().text);
+        Assert.False(s.Game.nextButton.activeSelf);
+        s.Run("click returnButton", "wait 3");
+        Assert.Equal(3, PlayerPrefs.GetInt("Level0"));
+        Assert.Equal(new[] { "1", "2", "3" }, s.Mode.levelButtons.Select(Session.TextOf));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -37,6 +38,10 @@ public class RuleTests
             Assert.Equal(new[] { "teacher", "school" }, three.Select(Common.GetMergedWord));
             Assert.All(three, split => Assert.All(split, part => Assert.True(part.Length >= 2)));
         }
+        // A word shorter than six letters in a three-column level is split into three fragments too.
+        Task<List<List<string>>> shortWord = Task.Run(() => Common.GetSplitedWordsFor3Panels(new List<string> { "teacher" }, new List<string> { "cat" }, null, null));
+        Assert.True(shortWord.Wait(5000));
+        Assert.Equal(new[] { "c", "a", "t" }, shortWord.Result[1]);
     }
 
     [Fact]
