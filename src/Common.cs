@@ -445,7 +445,7 @@ public class Common : MonoBehaviour
 
         foreach (var image in gameObject.GetComponentsInChildren<Image>())
         {
-            image.GetComponent<Image>().DOFade(0, durationFadeOut);
+            image.DOFade(0, durationFadeOut);
         }
 
         foreach (var button in gameObject.GetComponentsInChildren<Button>())

@@ -43,7 +43,7 @@ public class LevelChoose : MonoBehaviour
     public void SetLevelChooseHeaderText()
     {
         string modeName = Common.GetModeName(gameManager.mode.modeIndex);
-        Common.SetFontSize(headerText.gameObject, 0.6f);
+        Common.SetFontSize(headerText, 0.6f);
         // Reads gameManager.modeIndex rather than the mode's own modeIndex used for modeName
         // above, and the modeName local is never read.
         this.gameObject.GetComponent<LevelChoose>().headerText.gameObject.GetComponentInChildren<Text>().text = Common.GetModeName(gameManager.modeIndex);

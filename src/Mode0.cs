@@ -413,7 +413,7 @@ public class Mode0 : Mode, IEventHandler
 
         for (int i = 0; i < panelCount; i++)
         {
-            GameObject imagePartObj = (GameObject)Instantiate(gameManager.partWordImage);
+            GameObject imagePartObj = Instantiate(gameManager.partWordImage);
             imagePartObj.transform.SetParent(gameManager.rootWordPanel.transform, false);
             imagePartObj.SetActive(false);
             // The index ties a column to its fragment position in each split word. It is used
@@ -517,7 +517,7 @@ public class Mode0 : Mode, IEventHandler
 
         for (int j = 0; j < count; j++)
         {
-            GameObject partButtonObj = (GameObject)Instantiate(gameManager.partWordButton);
+            GameObject partButtonObj = Instantiate(gameManager.partWordButton);
             partButtonObj.SetActive(false);
             // The handlers are wired before parenting. Each button records its column, so the drag
             // and score code can reach the column from the button.
@@ -547,7 +547,7 @@ public class Mode0 : Mode, IEventHandler
 
         for (int i = 0; i < panelCount; i++)
         {
-            List<GameObject> buttons = partWordImages[i].gameObject.GetComponent<PartWordImage>().buttons;
+            List<GameObject> buttons = partWordImages[i].GetComponent<PartWordImage>().buttons;
             // Each column's order is drawn so that no row keeps the same word index as the column
             // before it. This means no whole word ever lies straight across one row.
             List<int> randomSequence = GetRandomSequence(lastSequence, buttons.Count - 1);
@@ -555,7 +555,7 @@ public class Mode0 : Mode, IEventHandler
 
             for (int j = 0; j < buttons.Count; j++)
             {
-                GameObject partButtonObj = buttons[j].gameObject;
+                GameObject partButtonObj = buttons[j];
                 Text textBtn = partButtonObj.GetComponentInChildren<Text>();
                 int index = randomSequence[j];
                 // Row j of column i shows fragment i of the split word chosen for that row.
@@ -1202,7 +1202,7 @@ public class Mode0 : Mode, IEventHandler
             // "cde" gives 20 + 30 = 50. The total is added once, from the word's own copy of the
             // field set by UpdateNewScore.
             int newScore = selectedPartWord.Length * 10 * (modeIndex + 1);
-            GameObject newScoreText = (GameObject)Instantiate(gameManager.newScoreText);
+            GameObject newScoreText = Instantiate(gameManager.newScoreText);
             newSocreTexts.Add(newScoreText);
             newScoreText.transform.SetParent(gameManager.gamePanel.transform);
             newScoreText.transform.position = selectedButton.transform.position;
@@ -1269,7 +1269,7 @@ public class Mode0 : Mode, IEventHandler
 
         for (int i = 0; i < gameManager.texts.Length; i++)
         {
-            gameManager.texts[i].gameObject.SetActive(true);
+            gameManager.texts[i].SetActive(true);
             gameManager.texts[i].GetComponentInChildren<Text>().text = string.Empty;
         }
 
@@ -1319,7 +1319,7 @@ public class Mode0 : Mode, IEventHandler
         // width.
         for (int i = -20; i < 21; i++)
         {
-            GameObject pentagram = (GameObject)Instantiate(pentagramImg);
+            GameObject pentagram = Instantiate(pentagramImg);
             pentagram.transform.SetParent(gamePanelTransform);
 
             pentagram.SetActive(false);
@@ -1336,7 +1336,7 @@ public class Mode0 : Mode, IEventHandler
 
         for (int i = 0; i < partWord.Length; i++)
         {
-            GameObject letterTextObj = (GameObject)Instantiate(letter);
+            GameObject letterTextObj = Instantiate(letter);
             letterTextObj.transform.SetParent(gameManager.gamePanel.transform);
             letterTextObj.GetComponent<Text>().text = partWord[i].ToString();
             Common.SetFontSize(letterTextObj, 0.8f);
@@ -1591,7 +1591,7 @@ public class Mode0 : Mode, IEventHandler
         StringBuilder builder = new StringBuilder();
         for (int i = 0; i < partWordImages.Count; i++)
         {
-            partWord = partWordImages[i].gameObject.GetComponent<PartWordImage>().selectedPartWord;
+            partWord = partWordImages[i].GetComponent<PartWordImage>().selectedPartWord;
             // Any column without a selection means there is no word yet.
             if (partWord == string.Empty)
             {
@@ -1815,7 +1815,7 @@ public class Mode0 : Mode, IEventHandler
     void PlayTipCostAnimation()
     {
         Sequence seq = DOTween.Sequence();
-        GameObject tipCostText = (GameObject)Instantiate(gameManager.newScoreText);
+        GameObject tipCostText = Instantiate(gameManager.newScoreText);
         tipCostText.transform.SetParent(gameManager.gamePanel.transform);
 
         Tweener tweener;

@@ -45,8 +45,8 @@ public class PartWordButton : MonoBehaviour {
       // The parent PartWordImage holds the sibling list and the current selection.
       List<GameObject> buttons = fatherContainer.GetComponent<PartWordImage>().buttons;
       for (int i = 0; i < buttons.Count; i++) {
-        buttons[i].gameObject.GetComponentInChildren<Image>().sprite = Resources.Load<Sprite>("bg_partwordbutton");
-        buttons[i].gameObject.GetComponent<PartWordButton>().selected = false;
+        buttons[i].GetComponentInChildren<Image>().sprite = Resources.Load<Sprite>("bg_partwordbutton");
+        buttons[i].GetComponent<PartWordButton>().selected = false;
         // textColor is captured in Start, so this assumes Start has already run.
         buttons[i].GetComponentInChildren<Text>().color = textColor;
       }

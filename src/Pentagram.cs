@@ -23,7 +23,7 @@ public class Pentagram : MonoBehaviour {
     gameObject.SetActive(true);
 
     Sequence scaleSequence = DOTween.Sequence();
-    Vector2 pos = gameObject.gameObject.transform.position;
+    Vector2 pos = gameObject.transform.position;
     RectTransform trans = gameObject.GetComponent<RectTransform>();
 
     Tweener rotation = trans.DORotate(new Vector3(0, 0, 360), 0.6f, RotateMode.LocalAxisAdd);

@@ -46,11 +46,11 @@ public class Tip : MonoBehaviour {
   {
     Text confirmText = confirmButton.GetComponentInChildren<Text>();
     confirmText.text = "确定";
-    Common.SetFontSize(confirmButton.gameObject);
+    Common.SetFontSize(confirmButton);
 
     Text cancelText = cancelButton.GetComponentInChildren<Text>();
     cancelText.text = "取消";
-    Common.SetFontSize(cancelButton.gameObject);
+    Common.SetFontSize(cancelButton);
   }
 
   public void OnCancelClick()
