@@ -42,11 +42,8 @@ public class LevelChoose : MonoBehaviour
     //关卡选择界面文字
     public void SetLevelChooseHeaderText()
     {
-        string modeName = Common.GetModeName(gameManager.mode.modeIndex);
         Common.SetFontSize(headerText, 0.6f);
-        // Reads gameManager.modeIndex rather than the mode's own modeIndex used for modeName
-        // above, and the modeName local is never read.
-        this.gameObject.GetComponent<LevelChoose>().headerText.gameObject.GetComponentInChildren<Text>().text = Common.GetModeName(gameManager.modeIndex);
+        headerText.GetComponentInChildren<Text>().text = Common.GetModeName(gameManager.modeIndex);
     }
 
     //绘制关卡选择面板
@@ -262,7 +259,7 @@ public class LevelChoose : MonoBehaviour
         buttonInstance.transform.localScale = initLocalScale;
         // Loops forever from zero scale to 1.1 times the button's scale, restarting from zero each
         // cycle; the tween is not kept here.
-        var animation = buttonInstance.GetComponent<RectTransform>().DOScale(endLocalScale, 1).SetLoops(-1);
+        buttonInstance.GetComponent<RectTransform>().DOScale(endLocalScale, 1).SetLoops(-1);
     }
     //关卡选择界面返回按钮的处理事件
     public void OnReturnClick()

@@ -450,8 +450,7 @@ public class Mode0 : Mode, IEventHandler
         Vector2 positionImagePart1 = new Vector2(-imagePartWidth, originPositionImagePart1.y);
 
         partWordImage.transform.position = positionImagePart1;
-        Vector2 positionToImagePart1 = originPositionImagePart1;
-        partWordImage.GetComponent<RectTransform>().DOMove(positionToImagePart1, 0.5f);
+        partWordImage.GetComponent<RectTransform>().DOMove(originPositionImagePart1, 0.5f);
         
         if (partWordImages.Count == 2)
         {
@@ -463,8 +462,7 @@ public class Mode0 : Mode, IEventHandler
             Vector2 positionImagePart2 = new Vector2(Screen.width + imagePartWidth, originPositionImagePart2.y);
 
             partWordImage.transform.position = positionImagePart2;
-            Vector3 positionToImagePart2 = originPositionImagePart2;
-            partWordImage.GetComponent<RectTransform>().DOMove(positionToImagePart2, 0.5f).OnComplete(()=>{
+            partWordImage.GetComponent<RectTransform>().DOMove(originPositionImagePart2, 0.5f).OnComplete(()=>{
                 PlayPartWordButtonsInAnimation();
             });
         } 
@@ -487,8 +485,7 @@ public class Mode0 : Mode, IEventHandler
             Vector2 positionImagePart2 = new Vector2(Screen.width + imagePartWidth, originPositionImagePart2.y);
 
             partWordImage.transform.position = positionImagePart2;
-            Vector3 positionToImagePart2 = originPositionImagePart2;
-            partWordImage.GetComponent<RectTransform>().DOMove(positionToImagePart2, 0.5f).OnComplete(()=>{
+            partWordImage.GetComponent<RectTransform>().DOMove(originPositionImagePart2, 0.5f).OnComplete(()=>{
                 PlayPartWordButtonsInAnimation();
             });
         }
@@ -688,8 +685,7 @@ public class Mode0 : Mode, IEventHandler
         //Select a button;
         go.GetComponent<PartWordButton>().SwitchSelect();
         //Show the texts getting from server;
-        bool visibility = isTranslationTiped;
-        SetTranlationTextsVisibility(visibility);
+        SetTranlationTextsVisibility(isTranslationTiped);
         //Set Text of WordText;
         PlayShowPartWordsAnimation(go);
     }
@@ -1427,11 +1423,10 @@ public class Mode0 : Mode, IEventHandler
         passText.GetComponent<Text>().text = "成功过关";
         Common.SetFontSize(passText, 0.6f);
 
-        Vector2 positionPassText = localScalePassText;
         // The pass text starts at 7× scale and shrinks to the resting scale captured by
         // InitTransforms.
         passText.transform.localScale = new Vector2(7, 7);
-        passText.GetComponent<RectTransform>().DOScale(positionPassText, 0.5f).OnComplete(()=>{
+        passText.GetComponent<RectTransform>().DOScale(localScalePassText, 0.5f).OnComplete(()=>{
             // The last level has no next one; the return button leaves it.
             if (currentLevel < maxLevel) {
                 PlayNextButtonAnimation();
@@ -1446,7 +1441,6 @@ public class Mode0 : Mode, IEventHandler
         Common.SetFontSize(nextButton, 0.6f);
         nextButton.GetComponentInChildren<Text>().text = "下一关";
 
-        Vector2 positionNextButton = this.positionNextButton;
         float hightNextButton = nextButton.GetComponent<RectTransform>().rect.height;
         // The next button starts one button height above the screen and drops to its stored
         // resting position.
@@ -1968,7 +1962,6 @@ public class Mode0 : Mode, IEventHandler
 
     void ShowTranslationAsTip(string splitedWord)
     {
-        string translation = GetTranslation(splitedWord);
         PlayTranslationAndSentencesAnimation(splitedWord, false);
     }
 
