@@ -83,15 +83,15 @@ public class Game : MonoBehaviour
         gameObjects[2].GetComponentInChildren<Text>().text = "分 享";
         for (int i = 0; i < gameObjects.Length; i++)
         {
-            GameObject gameObject = gameObjects[i];
-            gameObject.SetActive(true);
-            Common.SetFontSize(gameObject, 0.5f);
-            Vector2 position = gameObject.transform.position;
-            float width = gameObject.GetComponent<RectTransform>().rect.width;
+            GameObject button = gameObjects[i];
+            button.SetActive(true);
+            Common.SetFontSize(button, 0.5f);
+            Vector2 position = button.transform.position;
+            float width = button.GetComponent<RectTransform>().rect.width;
             // Starting half a width past the right edge places the button off screen before it
             // slides back to its recorded x.
-            gameObject.transform.position = new Vector2(Screen.width + width / 2, position.y);
-            gameObject.GetComponent<RectTransform>().DOMoveX(position.x, Common.durationGameControlsInAnimation);
+            button.transform.position = new Vector2(Screen.width + width / 2, position.y);
+            button.GetComponent<RectTransform>().DOMoveX(position.x, Common.durationGameControlsInAnimation);
         }
     }
 

@@ -185,10 +185,10 @@ public class GameManager : MonoBehaviour
         // The additional resource is a space-separated word list. Entries are trimmed and only
         // words not already present are added.
         string text = (Resources.Load("WordsAdditional") as TextAsset).text;
-        string[] words2 = text.Split(' ');
-        for (int i = 0; i < words2.Length; i++)
+        string[] wordsAdditional = text.Split(' ');
+        for (int i = 0; i < wordsAdditional.Length; i++)
         {
-            string item = words2[i].Trim();
+            string item = wordsAdditional[i].Trim();
             if (!wordsTotal.Contains(item))
             {
                 wordsTotal.Add(item);

@@ -68,10 +68,10 @@ public class LevelChoose : MonoBehaviour
 
         // The width is split into 16 units: a button is 2 units wide and square, and the gap is 1
         // unit. A 1600-wide view gives 100-unit gaps and 200-unit buttons.
-        var tempLevelButtonWidth = levelChooseScrollViewWidth / 16;
-        widthButton = tempLevelButtonWidth * 2;
+        var widthUnit = levelChooseScrollViewWidth / 16;
+        widthButton = widthUnit * 2;
         heightButton = widthButton;
-        float fSpace = tempLevelButtonWidth;
+        float fSpace = widthUnit;
 
         //加载关卡选择面板上的关卡按钮
         GameObject buttonInstance;

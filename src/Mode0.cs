@@ -179,9 +179,9 @@ public class Mode0 : Mode, IEventHandler
             // The level field must parse as an integer, or Int32.Parse throws. Words whose level
             // is 0 or negative stay in words but never enter wordNames or any subset, so they can
             // never be accepted as an answer.
-            int flag = Int32.Parse(words[i][3]);
+            int level = Int32.Parse(words[i][3]);
 
-            if (flag > 0)
+            if (level > 0)
             {
                 wordNames.Add(word);
 
@@ -584,20 +584,20 @@ public class Mode0 : Mode, IEventHandler
             Debug.Log("no position in PlayPartWordButtonsAnimation.");
         }
 
-        // This local value shadows the field. It is only a stagger: with rows counted from the
+        // This is only a stagger, unlike the edgeVertical field: with rows counted from the
         // bottom, each higher row starts a further third of the screen above the top. All tweens
         // share one start and one duration, so upper rows travel faster and the column lands
         // together.
-        float edgeVertical = Screen.height / 3;
+        float staggerVertical = Screen.height / 3;
         // The button height is used here as the size of the off-screen step.
-        float widthOfButton = partWordButtons[0].GetComponent<RectTransform>().rect.height;
+        float heightOfButton = partWordButtons[0].GetComponent<RectTransform>().rect.height;
 
         for (int i = 0; i < partWordImages.Count; i++)
         {
             List<GameObject> buttons = partWordImages[i].GetComponent<PartWordImage>().buttons;
             for (int j = 0; j < buttons.Count; j++)
             {
-                buttons[j].transform.position = new Vector2(positions[i][j].x, Screen.height + widthOfButton + (edgeVertical + widthOfButton) * (buttons.Count - 1 - j));
+                buttons[j].transform.position = new Vector2(positions[i][j].x, Screen.height + heightOfButton + (staggerVertical + heightOfButton) * (buttons.Count - 1 - j));
             }
         }
 
@@ -863,10 +863,10 @@ public class Mode0 : Mode, IEventHandler
         edgeAxisLeft = imagePartObj.transform.position.x - widthOfImgPart / 2;
         edgeAxisRight = imagePartObj.transform.position.x + widthOfImgPart / 2;
         float widthOfButton = go.GetComponent<RectTransform>().rect.width;
-        int tipPos = partWordButtons.IndexOf(go);
+        int buttonIndex = partWordButtons.IndexOf(go);
 
         int partWordImageIndex = imagePartObj.GetComponent<PartWordImage>().index;
-        Vector2 positionBtnOrigin = positions[partWordImageIndex][tipPos];
+        Vector2 positionBtnOrigin = positions[partWordImageIndex][buttonIndex];
         
         Vector2 positionBtnMoved = go.transform.position;
 
@@ -924,7 +924,7 @@ public class Mode0 : Mode, IEventHandler
 
             // Moving up: each button from the target down to just above the old slot shifts down
             // one slot. The list is then rotated so that its order matches the screen again.
-            for (int i = indexToSwap; i < tipPos; i++)
+            for (int i = indexToSwap; i < buttonIndex; i++)
             {
                 float yPosBtn = partWordButtons[i].transform.position.y - (heightBtn + edgeVertical);
                 partWordButtons[i].GetComponent<RectTransform>().DOMoveY(yPosBtn, Common.durationButtonMove);
@@ -932,7 +932,7 @@ public class Mode0 : Mode, IEventHandler
 
             // The copy runs from the bottom upward, so no element is overwritten before it is
             // moved.
-            for (int i = tipPos - 1; i >= indexToSwapLogical; i--)
+            for (int i = buttonIndex - 1; i >= indexToSwapLogical; i--)
             {
                 partWordButtons[i + 1] = partWordButtons[i];
             }
@@ -947,14 +947,14 @@ public class Mode0 : Mode, IEventHandler
 
             // Moving down: the buttons between the old slot and the target shift up one slot, and
             // the list is rotated the other way.
-            for (int i = indexToSwap; i > tipPos; i--)
+            for (int i = indexToSwap; i > buttonIndex; i--)
             {
                 float yPosBtn = partWordButtons[i].transform.position.y + (heightBtn + edgeVertical);
                 partWordButtons[i].GetComponent<RectTransform>().DOMoveY(yPosBtn, Common.durationButtonMove);
             }
 
             // The copy runs from the top downward for the same reason as above.
-            for (int i = tipPos + 1; i <= indexToSwapLogical; i++)
+            for (int i = buttonIndex + 1; i <= indexToSwapLogical; i++)
             {
                 partWordButtons[i - 1] = partWordButtons[i];
             }
@@ -1087,18 +1087,18 @@ public class Mode0 : Mode, IEventHandler
     Vector2[] GetPositionTos4WordAnimation()
     {
         Vector2[] positionTos = new Vector2[partWordImages.Count];
-        float hightOfButton = gameManager.gamePanel.GetComponent<Game>().wordText.GetComponent<RectTransform>().rect.height;
+        float heightOfWordText = gameManager.gamePanel.GetComponent<Game>().wordText.GetComponent<RectTransform>().rect.height;
         Vector2 positionWordText = gameManager.gamePanel.GetComponent<Game>().wordText.transform.position;
         // Each character is taken to be 0.4 of the word text's height wide, and fragments are
         // offset by half their length times that width.
-        float sizeButton = hightOfButton * 0.8f * 0.5f;
+        float widthOfLetter = heightOfWordText * 0.8f * 0.5f;
         if (partWordImages.Count == 2)
         {
             float lengthPartWord1 = partWordImages[0].GetComponent<PartWordImage>().selectedPartWord.Length;
-            positionTos[0] = new Vector2(positionWordText.x - sizeButton * lengthPartWord1 / 2, positionWordText.y);
+            positionTos[0] = new Vector2(positionWordText.x - widthOfLetter * lengthPartWord1 / 2, positionWordText.y);
 
             float lengthPartWord2 = partWordImages[1].GetComponent<PartWordImage>().selectedPartWord.Length;
-            positionTos[1] = new Vector2(positionWordText.x + sizeButton * lengthPartWord2 / 2, positionWordText.y);
+            positionTos[1] = new Vector2(positionWordText.x + widthOfLetter * lengthPartWord2 / 2, positionWordText.y);
 
             // Two columns: with lengths 3 and 5 and a character width of 10, the targets are x-15
             // and x+25. The longer right fragment gives a shift of -25, so the final targets are
@@ -1114,12 +1114,12 @@ public class Mode0 : Mode, IEventHandler
             // by half the sum of its own length and the middle length.
             lengthPartWord1 = partWordImages[1].GetComponent<PartWordImage>().selectedPartWord.Length;
             lengthPartWord2 = partWordImages[0].GetComponent<PartWordImage>().selectedPartWord.Length;
-            positionTos[0] = new Vector2(positionWordText.x - sizeButton * (lengthPartWord1 + lengthPartWord2) / 2, positionWordText.y);
+            positionTos[0] = new Vector2(positionWordText.x - widthOfLetter * (lengthPartWord1 + lengthPartWord2) / 2, positionWordText.y);
 
             positionTos[1] = new Vector2(positionWordText.x, positionWordText.y);
 
             lengthPartWord2 = partWordImages[2].GetComponent<PartWordImage>().selectedPartWord.Length;
-            positionTos[2] = new Vector2(positionWordText.x + sizeButton * (lengthPartWord1 + lengthPartWord2) / 2, positionWordText.y);
+            positionTos[2] = new Vector2(positionWordText.x + widthOfLetter * (lengthPartWord1 + lengthPartWord2) / 2, positionWordText.y);
         }
 
 
@@ -1197,13 +1197,13 @@ public class Mode0 : Mode, IEventHandler
             // Each fragment is worth its length × 10 × (mode index + 1). In this mode, "ab" plus
             // "cde" gives 20 + 30 = 50. The total is added once, from the word's own copy of the
             // field set by UpdateNewScore.
-            int newScore = selectedPartWord.Length * 10 * (modeIndex + 1);
+            int partWordScore = selectedPartWord.Length * 10 * (modeIndex + 1);
             GameObject newScoreText = Instantiate(gameManager.newScoreText);
             newSocreTexts.Add(newScoreText);
             newScoreText.transform.SetParent(gameManager.gamePanel.transform);
             newScoreText.transform.position = selectedButton.transform.position;
             newScoreText.transform.localScale = selectedButton.transform.localScale * 3f;
-            newScoreText.GetComponent<Text>().text = "+ " + newScore.ToString();
+            newScoreText.GetComponent<Text>().text = "+ " + partWordScore.ToString();
 
             Common.SetFontSize(newScoreText, 0.8f);
 
