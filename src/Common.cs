@@ -349,7 +349,7 @@ public class Common : MonoBehaviour
     private static List<int> GetRandomIndicesToSplitWord(int wordLength)
     {
         List<int> indices;
-        int minLength = wordLength < 6 ? 1 : 2;
+        int minLength = wordLength < Common.wordLengthToSeperateWordSet ? 1 : 2;
         while (true)
         {
             indices = Common.GenerateRandomSequence(2, wordLength - 1);

@@ -325,7 +325,7 @@ public class Mode0 : Mode, IEventHandler
             // This is integer arithmetic that truncates toward zero. For a saved level of 37:
             // 37/5*5 = 35, and (37-200)/20 = -8, so maxSeg = 27. Saved levels of 20 or less leave
             // the scrollbar at the top.
-            int maxSeg = savedLevel / 5 * 5 + (savedLevel - 200) / 20;
+            int maxSeg = savedLevel / Common.levelButtonCountByRow * Common.levelButtonCountByRow + (savedLevel - 200) / 20;
             float lastSegPercentage = savedLevel <= 20 ? 0f : ((float)maxSeg / gameManager.maxLevelByDegree);
             // 0.999999 keeps the value just below 1 so that a 0 offset still reads as the top
             // position.
@@ -337,7 +337,7 @@ public class Mode0 : Mode, IEventHandler
     public void SetLevelChooseScrollPosition(int level) {
         // Levels are grouped in rows of 5. For level 37 with 100 levels: 35/100 = 0.35, so the
         // scrollbar value is about 0.65.
-        int lastSegLevel = level / 5 * 5;
+        int lastSegLevel = level / Common.levelButtonCountByRow * Common.levelButtonCountByRow;
         float lastSegPercentage = (float)lastSegLevel / gameManager.maxLevelByDegree;
         gameManager.levelChooseScrollView.GetComponent<ScrollRect>().verticalScrollbar.value = 0.999999f - lastSegPercentage;
     }
