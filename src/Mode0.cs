@@ -315,7 +315,7 @@ public class Mode0 : Mode, IEventHandler
     public override void SetLevelChooseScrollPosition()
     {
         int savedLevel = GetSavedLevel();
-        float position = 0f;
+        float position;
         if (savedLevel >= maxLevel)
         {
             position = 0f;
